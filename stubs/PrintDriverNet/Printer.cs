@@ -122,32 +122,36 @@ namespace PrintDriverNet
             // A Classic 1K answers the request with the type bytes 00 04.
             typeHi = 0x00;
             typeLo = 0x04;
-            status = Status(Ready() == 0 && Awake().Count > 0);
-            return Ready();
+            int rc = Ready();
+            status = Status(rc == 0 && Awake().Count > 0);
+            return rc;
         }
 
         public int Mifare_Anticollision(out byte status, out uint serialNo)
         {
-            List<Card> awake = Ready() == 0 ? Awake() : new List<Card>();
+            int rc = Ready();
+            List<Card> awake = rc == 0 ? Awake() : new List<Card>();
             serialNo = awake.Count > 0 ? awake[0].Serial : 0;
             status = Status(awake.Count > 0);
-            return Ready();
+            return rc;
         }
 
         public int Mifare_SelectCard(uint serialNo, out byte status, out byte statMoreCard)
         {
-            List<Card> awake = Ready() == 0 ? Awake() : new List<Card>();
+            int rc = Ready();
+            List<Card> awake = rc == 0 ? Awake() : new List<Card>();
             selected = awake.Find(c => c.Serial == serialNo);
             authSector = -1;
             statMoreCard = (byte)(selected != null && awake.Count > 1 ? 1 : 0);
             status = Status(selected != null);
-            return Ready();
+            return rc;
         }
 
         public int Mifare_AuthByKey(uint serialNo, EMifareKeyType keyType, int block, byte[] key, out byte status)
         {
+            int rc = Ready();
             authSector = -1;
-            if (Ready() == 0 && selected != null && selected.Serial == serialNo && block >= 0 && block < BLOCKS && key.Length == 6)
+            if (rc == 0 && selected != null && selected.Serial == serialNo && block >= 0 && block < BLOCKS && key.Length == 6)
             {
                 byte[] trailer = selected.Blocks[block / 4 * 4 + 3];
                 int offset = keyType == EMifareKeyType.MIFARE_KEYTYPE_AUTHA ? 0 : 10;
@@ -158,12 +162,13 @@ namespace PrintDriverNet
                     authSector = block / 4;
             }
             status = Status(authSector >= 0);
-            return Ready();
+            return rc;
         }
 
         public int Mifare_Read(int block, out byte status, byte[] data)
         {
-            bool ok = Ready() == 0 && selected != null && authSector >= 0 && block / 4 == authSector;
+            int rc = Ready();
+            bool ok = rc == 0 && selected != null && authSector >= 0 && block / 4 == authSector;
             if (ok)
             {
                 Array.Copy(selected.Blocks[block], data, 16);
@@ -172,7 +177,7 @@ namespace PrintDriverNet
                     Array.Clear(data, 0, 6);
             }
             status = Status(ok);
-            return Ready();
+            return rc;
         }
 
         public int Mifare_Halt(out byte status)
