@@ -9,7 +9,7 @@ namespace MifareDemo
         private System.Windows.Forms.MenuItem menuItem2;
         private System.Windows.Forms.Label labelCaption;
         private System.Windows.Forms.Button buttonClear;
-        private System.Windows.Forms.Button buttonCkeck;
+        private System.Windows.Forms.Button buttonCheck;
         private System.Windows.Forms.Label labelKey;
         private System.Windows.Forms.ComboBox comboBoxKeyType;
         private System.Windows.Forms.TextBox textBoxKeyValue;
@@ -48,7 +48,7 @@ namespace MifareDemo
             this.menuItem2 = new System.Windows.Forms.MenuItem();
             this.labelCaption = new System.Windows.Forms.Label();
             this.buttonClear = new System.Windows.Forms.Button();
-            this.buttonCkeck = new System.Windows.Forms.Button();
+            this.buttonCheck = new System.Windows.Forms.Button();
             this.labelKey = new System.Windows.Forms.Label();
             this.comboBoxKeyType = new System.Windows.Forms.ComboBox();
             this.textBoxKeyValue = new System.Windows.Forms.TextBox();
@@ -100,15 +100,15 @@ namespace MifareDemo
             this.buttonClear.Text = "Clear log";
             this.buttonClear.Click += new System.EventHandler(this.buttonClear_Click);
             // 
-            // buttonCkeck
+            // buttonCheck
             // 
-            this.buttonCkeck.BackColor = System.Drawing.Color.SandyBrown;
-            this.buttonCkeck.Location = new System.Drawing.Point(137, 245);
-            this.buttonCkeck.Name = "buttonCkeck";
-            this.buttonCkeck.Size = new System.Drawing.Size(100, 20);
-            this.buttonCkeck.TabIndex = 5;
-            this.buttonCkeck.Text = "Check card";
-            this.buttonCkeck.Click += new System.EventHandler(this.buttonCkeck_Click);
+            this.buttonCheck.BackColor = System.Drawing.Color.SandyBrown;
+            this.buttonCheck.Location = new System.Drawing.Point(137, 245);
+            this.buttonCheck.Name = "buttonCheck";
+            this.buttonCheck.Size = new System.Drawing.Size(100, 20);
+            this.buttonCheck.TabIndex = 5;
+            this.buttonCheck.Text = "Check card";
+            this.buttonCheck.Click += new System.EventHandler(this.buttonCheck_Click);
             // 
             // labelKey
             // 
@@ -182,7 +182,7 @@ namespace MifareDemo
             this.Controls.Add(this.textBoxKeyValue);
             this.Controls.Add(this.comboBoxKeyType);
             this.Controls.Add(this.labelKey);
-            this.Controls.Add(this.buttonCkeck);
+            this.Controls.Add(this.buttonCheck);
             this.Controls.Add(this.buttonClear);
             this.Controls.Add(this.textBoxLog);
             this.Controls.Add(this.labelCaption);

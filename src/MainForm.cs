@@ -46,7 +46,7 @@ namespace MifareDemo
             int tStyle = GetWindowLong(this.textBoxKeyValue.Handle, GWL_STYLE);
             SetWindowLong(this.textBoxKeyValue.Handle, GWL_STYLE, tStyle | ES_UPPERCASE);
 
-            // Index 0 is key A; buttonCkeck_Click maps any other index to key B.
+            // Index 0 is key A; buttonCheck_Click maps any other index to key B.
             comboBoxKeyType.SelectedIndex = 0;
         }
 
@@ -87,7 +87,7 @@ namespace MifareDemo
             return bBytes;
         }
 
-        private void buttonCkeck_Click(object sender, EventArgs e)
+        private void buttonCheck_Click(object sender, EventArgs e)
         {
             Printer p = new Printer();
             Printer.EMifareKeyType keyType;

@@ -72,7 +72,7 @@ namespace MifareDemo.Tests
         {
             Assert.Equal(0, Get<ComboBox>("comboBoxKeyType").SelectedIndex);
 
-            Assert.Null(Click("buttonCkeck"));
+            Assert.Null(Click("buttonCheck"));
 
             string log = Log;
             int second = log.IndexOf("CARD: 11223344");
@@ -93,7 +93,7 @@ namespace MifareDemo.Tests
             Get<ComboBox>("comboBoxKeyType").SelectedIndex = 1;
             Get<TextBox>("textBoxKeyValue").Text = "b0b1b2b3b4b5";
 
-            Assert.Null(Click("buttonCkeck"));
+            Assert.Null(Click("buttonCheck"));
 
             string other = Log.Substring(Log.IndexOf("CARD: 11223344"));
             Assert.Contains("  Auth sector 1... OK\r\n  Read block 4... OK", other);
@@ -124,7 +124,7 @@ namespace MifareDemo.Tests
         {
             Get<TextBox>("textBoxKeyValue").Text = "FFFFFFFFFFF";
 
-            Assert.Equal("Error", Click("buttonCkeck"));
+            Assert.Equal("Error", Click("buttonCheck"));
             Assert.DoesNotContain("Connect to printer", Log);
         }
 
@@ -133,7 +133,7 @@ namespace MifareDemo.Tests
         {
             Environment.SetEnvironmentVariable("MIFARE_CARDS", null);
 
-            Assert.Equal("Error", Click("buttonCkeck"));
+            Assert.Equal("Error", Click("buttonCheck"));
             Assert.Contains("Connect to printer...", Log);
             Assert.DoesNotContain("Init mifare reader", Log);
         }
@@ -141,7 +141,7 @@ namespace MifareDemo.Tests
         [Fact]
         public void ClearLogEmptiesTheLog()
         {
-            Click("buttonCkeck");
+            Click("buttonCheck");
             Assert.NotEqual("", Log);
 
             Click("buttonClear");
