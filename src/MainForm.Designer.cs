@@ -5,8 +5,8 @@ namespace MifareDemo
         private System.Windows.Forms.MainMenu mainMenu;
 
         private System.Windows.Forms.TextBox textBoxLog;
-        private System.Windows.Forms.MenuItem menuItem1;
-        private System.Windows.Forms.MenuItem menuItem2;
+        private System.Windows.Forms.MenuItem menuItemFile;
+        private System.Windows.Forms.MenuItem menuItemExit;
         private System.Windows.Forms.Label labelCaption;
         private System.Windows.Forms.Button buttonClear;
         private System.Windows.Forms.Button buttonCheck;
@@ -44,8 +44,8 @@ namespace MifareDemo
         {
             this.textBoxLog = new System.Windows.Forms.TextBox();
             this.mainMenu = new System.Windows.Forms.MainMenu();
-            this.menuItem1 = new System.Windows.Forms.MenuItem();
-            this.menuItem2 = new System.Windows.Forms.MenuItem();
+            this.menuItemFile = new System.Windows.Forms.MenuItem();
+            this.menuItemExit = new System.Windows.Forms.MenuItem();
             this.labelCaption = new System.Windows.Forms.Label();
             this.buttonClear = new System.Windows.Forms.Button();
             this.buttonCheck = new System.Windows.Forms.Button();
@@ -69,17 +69,17 @@ namespace MifareDemo
             // 
             // mainMenu
             // 
-            this.mainMenu.MenuItems.Add(this.menuItem1);
+            this.mainMenu.MenuItems.Add(this.menuItemFile);
             // 
-            // menuItem1
+            // menuItemFile
             // 
-            this.menuItem1.MenuItems.Add(this.menuItem2);
-            this.menuItem1.Text = "File";
+            this.menuItemFile.MenuItems.Add(this.menuItemExit);
+            this.menuItemFile.Text = "File";
             // 
-            // menuItem2
+            // menuItemExit
             // 
-            this.menuItem2.Text = "Exit";
-            this.menuItem2.Click += new System.EventHandler(this.menuItem2_Click);
+            this.menuItemExit.Text = "Exit";
+            this.menuItemExit.Click += new System.EventHandler(this.menuItemExit_Click);
             // 
             // labelCaption
             // 

@@ -29,7 +29,7 @@ namespace MifareDemo
             InitializeComponent();
         }
 
-        private void menuItem2_Click(object sender, EventArgs e)
+        private void menuItemExit_Click(object sender, EventArgs e)
         {
             Close();
         }

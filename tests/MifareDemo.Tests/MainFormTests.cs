@@ -151,7 +151,7 @@ namespace MifareDemo.Tests
         [Fact]
         public void FileExitClosesTheWindow()
         {
-            Get<MenuItem>("menuItem2").PerformClick();
+            Get<MenuItem>("menuItemExit").PerformClick();
 
             Assert.True(form.IsDisposed);
         }
